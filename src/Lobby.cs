@@ -1,0 +1,76 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+using System;
+using System.Collections;
+
+public class Lobby : MonoBehaviour
+{
+	public bool isSearching;
+	public bool gameFound;
+
+	public Image searchIndicator;
+	public Sprite searchSprite;
+	public Sprite doneSprite;
+
+	public Text info;
+	public Text input;
+
+	public string textSearching = "Spiel wird gesucht ...";
+	public string textFound = "Spiel gefunden!";
+	public string textReady = "Warte auf andere Spieler ...";
+
+	// Use this for initialization
+	void Start () {
+		
+	}
+
+	public void StartSearchingGame()
+	{
+		isSearching = true;
+		StartCoroutine(SearchGame());
+	}
+
+	public void LeaveLobby()
+	{
+		isSearching = false;
+		gameFound = false;
+	}
+
+	/// <summary>
+	/// Spins the indicator until isSearching is cleared. The done sprite and text appear only if
+	/// gameFound is already true at that moment, so gameFound must be set before isSearching is
+	/// cleared.
+	/// </summary>
+	IEnumerator SearchGame()
+	{
+		RectTransform indicatorTransform = searchIndicator.GetComponent<RectTransform>();
+
+		searchIndicator.sprite = searchSprite;
+		info.text = textSearching;
+
+		while(isSearching)
+		{
+			// -60 degrees per second turns it clockwise, one full turn every 6 seconds.
+			indicatorTransform.RotateAround(indicatorTransform.position, Vector3.forward, -60 * Time.deltaTime);
+			yield return new WaitForEndOfFrame();
+		}
+
+		if(gameFound)
+		{
+			indicatorTransform.rotation = Quaternion.Euler(Vector3.zero);
+			searchIndicator.sprite = doneSprite;
+			info.text = textFound;
+		}
+	}
+
+	public void Ready()
+	{
+		// Needs both a found game and a non-empty input text.
+		if(gameFound && input.text.Length > 0)
+		{
+			info.text = textReady;
+			UnityEngine.Object.FindObjectOfType<ConfigCoreo>().StartOutroSequence();
+		}
+	}
+}

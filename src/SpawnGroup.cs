@@ -1,0 +1,64 @@
+using UnityEngine;
+
+public class SpawnGroup : MonoBehaviour
+{
+    public int players = 6;
+
+    Vector3 center = Vector3.zero;
+    public float distanceToCenter = 3;
+
+    private Vector3[] positions;
+
+    public float delay = 0.375f;
+    public GameObject spawnPrefab;
+    public Player[] playerList;
+
+    [HideInInspector]
+    public bool done;
+
+    void Start()
+    {
+        // Every Player is hidden at start and stays hidden until its pillar raises it.
+        playerList = FindObjectsOfType<Player>();
+        players = playerList.Length;
+        foreach (Player x in playerList) {
+            x.gameObject.SetActive(false);
+        }
+    }
+
+    public void StartSpawnSequence()
+    {
+        CalculatePositions();
+        InitializeSpawns();   
+    }
+
+    void CalculatePositions()
+    {
+        positions = new Vector3[players];
+
+        for (int i = 0; i < players; i++) {
+            Debug.Log(Mathf.Cos(( 360 / players )*i)*Mathf.Rad2Deg + " " + Mathf.Sin(( 360 / players )*i)*Mathf.Rad2Deg);
+            
+            // Places positions on a circle of radius distanceToCenter, 60 degrees apart. For
+            // example, i = 1 with radius 3 gives (1.5, 0, 2.6).
+            float x = Mathf.Cos(60 * i * Mathf.Deg2Rad) * distanceToCenter;
+            float z = Mathf.Sin(60 * i * Mathf.Deg2Rad) * distanceToCenter;
+            positions[i] = new Vector3(x, center.y, z);
+        }
+    }
+
+    void InitializeSpawns()
+    {
+        for (int i = 0; i < players; i++) {
+            // Spawns far away at Vector3.back * 100, facing the centre. The pillar moves into
+            // place itself when it starts rising.
+            GameObject a = Instantiate(spawnPrefab, Vector3.back * 100, Quaternion.LookRotation(( center - positions[i] ).normalized), transform);
+
+            a.GetComponent<Spawn>().player = playerList[i];
+
+            // Staggers the rises. With a delay of 0.375, player 3 waits 1.125 s plus the pillar's
+            // own 0.1 s.
+            a.GetComponent<Spawn>().StartSpawning(positions[i], delay * i);
+        }
+    }
+}
