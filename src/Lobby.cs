@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using System;
 using System.Collections;
 
-public class Lobby : MonoBehaviour
+public class Lobby : Photon.PunBehaviour
 {
 	public bool isSearching;
 	public bool gameFound;
@@ -29,12 +29,32 @@ public class Lobby : MonoBehaviour
 	{
 		isSearching = true;
 		StartCoroutine(SearchGame());
+		if (PhotonNetwork.connected) PhotonNetwork.JoinRandomRoom();
+		else PhotonNetwork.ConnectUsingSettings("1");
+	}
+
+	public override void OnConnectedToMaster()
+	{
+		PhotonNetwork.JoinRandomRoom();
+	}
+
+	public override void OnPhotonRandomJoinFailed(object[] codeAndMsg)
+	{
+		PhotonNetwork.CreateRoom(null);
+	}
+
+	public override void OnJoinedRoom()
+	{
+		PhotonNetwork.Instantiate("Player", Vector3.zero, Quaternion.identity, 0);
+		gameFound = true;
+		isSearching = false;
 	}
 
 	public void LeaveLobby()
 	{
 		isSearching = false;
 		gameFound = false;
+		PhotonNetwork.LeaveRoom();
 	}
 
 	/// <summary>
@@ -70,6 +90,7 @@ public class Lobby : MonoBehaviour
 		if(gameFound && input.text.Length > 0)
 		{
 			info.text = textReady;
+			PhotonNetwork.playerName = input.text;
 			UnityEngine.Object.FindObjectOfType<ConfigCoreo>().StartOutroSequence();
 		}
 	}
