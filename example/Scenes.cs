@@ -129,7 +129,7 @@ public class Scenes : IPunPrefabPool
         earth.shotCooldown = 0.4f;
         for (int i = 0; i < earth.bodies.Length; i++)
         {
-            GameObject brick = Make("Brick" + i, earthObject.transform, new Vector3(0, -1 + i * 0.5f, 1));
+            GameObject brick = Make("Brick" + i, earthObject.transform, new Vector3(0, -1 + i * 0.5f, 1.5f));
             brick.transform.localScale = new Vector3(1, 0.5f, 0.3f);
             brick.AddComponent<Collider>().isTrigger = true;
             earth.bodies[i] = brick.AddComponent<EarthBody>();
