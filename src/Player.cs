@@ -7,6 +7,7 @@ public class Player : Photon.MonoBehaviour
     /// <summary>The share of damage that is taken off, 1 for none taken; Block sets it.</summary>
     public float damageReduction;
     public bool canTeleport = true;
+    private Vector3 teleportTarget;
 
     public int playerNumber { get { return photonView.ownerId; } }
     public string playerName { get { return photonView.owner.NickName; } }
@@ -30,12 +31,13 @@ public class Player : Photon.MonoBehaviour
     public void TeleportTo(Vector3 position)
     {
         canTeleport = false;
+        teleportTarget = position;
         transform.position = position;
     }
 
     void OnTriggerExit(Collider collider)
     {
-        if (collider.GetComponent<Teleporter>())
+        if (collider.GetComponent<Teleporter>() && collider.transform.position == teleportTarget)
         {
             canTeleport = true;
         }

@@ -26,6 +26,18 @@ public class SpawnGroup : MonoBehaviour
         }
     }
 
+    void Update()
+    {
+        // Done once every pillar the sequence raised has finished sinking.
+        if (positions == null || done) {
+            return;
+        }
+        done = true;
+        for (int i = 0; i < transform.childCount; i++) {
+            done &= transform.GetChild(i).GetComponent<Spawn>().done;
+        }
+    }
+
     public void StartSpawnSequence()
     {
         CalculatePositions();
