@@ -156,8 +156,6 @@ namespace UnityEngine
                 if (type != typeof(RectTransform)) AddComponent(type);
         }
 
-        public GameObject() : this("New Game Object") { }
-
         internal bool inScene { get { return !destroyed && !transform.root.gameObject.prefab; } }
 
         public bool activeInHierarchy
@@ -266,7 +264,7 @@ namespace UnityEngine
         [NonSerialized] Transform parentTransform;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
 
-        public Transform parent { get { return parentTransform; } set { SetParent(value); } }
+        public Transform parent { get { return parentTransform; } }
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
         public int childCount { get { return children.Count; } }
 
