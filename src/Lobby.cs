@@ -29,8 +29,14 @@ public class Lobby : Photon.PunBehaviour
 	{
 		isSearching = true;
 		StartCoroutine(SearchGame());
-		if (PhotonNetwork.connected) PhotonNetwork.JoinRandomRoom();
-		else PhotonNetwork.ConnectUsingSettings("1");
+		if(PhotonNetwork.connected)
+		{
+			PhotonNetwork.JoinRandomRoom();
+		}
+		else
+		{
+			PhotonNetwork.ConnectUsingSettings("1");
+		}
 	}
 
 	public override void OnConnectedToMaster()
