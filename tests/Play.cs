@@ -15,7 +15,6 @@ static class Play
     public static void Boot()
     {
         PhotonNetwork.Disconnect();
-        Application.quitting = false;
         Scenes.Boot();
         // The Loader's default state loads the menu once more.
         Seconds(0.05f);
