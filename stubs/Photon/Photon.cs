@@ -53,7 +53,6 @@ public class PhotonPlayer
 public class Room
 {
     internal readonly Dictionary<int, PhotonPlayer> players = new Dictionary<int, PhotonPlayer>();
-    public string Name { get; internal set; }
     public int PlayerCount { get { return players.Count; } }
 }
 

@@ -177,7 +177,8 @@ public static class PhotonNetwork
         {
             case Protocol.Joined:
                 player.ID = r.ReadInt32();
-                room = new Room { Name = r.ReadString() };
+                r.ReadString();
+                room = new Room();
                 for (int n = r.ReadInt32(); n > 0; n--) AddPlayer(r);
                 // The room's objects come first, so every client makes them in the same order.
                 earlierObjects = r.ReadInt32();
