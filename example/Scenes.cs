@@ -266,6 +266,19 @@ public class Scenes : IPunPrefabPool
         loading.forceLoadingTime = true;
     }
 
+    /// <summary>A teleporter at the height the players walk at.</summary>
+    Teleporter PlaceTeleporter(string name, Vector3 position, int stage, Material material)
+    {
+        GameObject teleporterObject = Make(name, null, position);
+        teleporterObject.transform.localScale = Vector3.one * 2;
+        teleporterObject.AddComponent<Collider>().isTrigger = true;
+        teleporterObject.AddComponent<MeshRenderer>().sharedMaterial = material;
+        Teleporter teleporter = teleporterObject.AddComponent<Teleporter>();
+        teleporter.stage = stage;
+        teleporter.particles = Make("Particles", teleporterObject.transform, Vector3.zero);
+        return teleporter;
+    }
+
     /// <summary>Stage n lies 100 units east of stage n - 1.</summary>
     void Stage(int n)
     {
@@ -289,16 +302,15 @@ public class Scenes : IPunPrefabPool
         core.AddComponent<AbilityCore>().ability = n == 1 ? AbilityCore.Ability.Earth : n == 2 ? AbilityCore.Ability.Air : AbilityCore.Ability.Fire;
         container.AddComponent<AbilityContainer>();
 
-        GameObject teleporterObject = Make("Teleporter" + n, null, origin + new Vector3(-6, 0, 0));
-        teleporterObject.transform.localScale = Vector3.one * 2;
-        teleporterObject.AddComponent<Collider>().isTrigger = true;
+        // Earth leads to Air, Air to Fire and Fire back to Earth; stage 3 also holds a Random one.
         Material teleporterMaterial = new Material(standard);
-        teleporterObject.AddComponent<MeshRenderer>().sharedMaterial = teleporterMaterial;
-        Teleporter teleporter = teleporterObject.AddComponent<Teleporter>();
-        teleporter.stage = n - 1;
-        teleporter.type = n == 1 ? Teleporter.TeleporterType.Earth : n == 2 ? Teleporter.TeleporterType.Air : Teleporter.TeleporterType.Random;
-        teleporter.targetType = n == 1 ? Teleporter.TeleporterType.Air : Teleporter.TeleporterType.Earth;
-        teleporter.particles = Make("Particles", teleporterObject.transform, Vector3.zero);
+        Teleporter teleporter = PlaceTeleporter("Teleporter" + n, origin + new Vector3(-6, 1, 0), n - 1, teleporterMaterial);
+        teleporter.type = n == 1 ? Teleporter.TeleporterType.Earth : n == 2 ? Teleporter.TeleporterType.Air : Teleporter.TeleporterType.Fire;
+        teleporter.targetType = n == 1 ? Teleporter.TeleporterType.Air : n == 2 ? Teleporter.TeleporterType.Fire : Teleporter.TeleporterType.Earth;
+        if (n == 3)
+        {
+            PlaceTeleporter("TeleporterRandom", origin + new Vector3(-6, 1, -6), n - 1, new Material(standard)).type = Teleporter.TeleporterType.Random;
+        }
 
         Material lava = new Material(standard);
         lava.SetFloat("_EmissiveStrength", 0.5f);
