@@ -114,10 +114,11 @@ public class MatchTests
     public void EarthRaisesAWallAndEachBrickHurtsOnce()
     {
         Player player = Play.Match();
+        Transform core = GameObject.Find("AbilityCore1").transform;
+        Player target = Play.Target(core.position + new Vector3(0, 0, 4));
+        player.transform.position = core.position;
         Play.AimForward(player);
-        Player target = Play.Target(player.transform.position + new Vector3(0, 0, 4));
-        player.transform.Find("Earth").gameObject.SetActive(true);
-        Play.Seconds(0.1f);
+        Play.Seconds(2.5f);
         Play.Run("key Mouse1");
         Play.Seconds(0.3f);
         Assert.True(player.GetComponent<PlayerMovement>().blockMovement);
@@ -193,7 +194,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void TeleporterMovesThePlayerAndSwitchesOnlyTheLocalCamera()
+    public void TeleportersLeadThroughTheStagesWhoseCoresTheLocalPlayerPicksUp()
     {
         Player player = Play.Match();
         Transform target = GameObject.Find("Teleporter2").transform;
@@ -203,15 +204,23 @@ public class MatchTests
         Assert.Equal("Camera2", Game.instance.currentCamera.name);
         Assert.False(player.canTeleport);
 
-        player.transform.position = target.position + new Vector3(0, 0, 3);
-        Play.Seconds(0.1f);
-        Assert.True(player.canTeleport);
-
-        Player other = Play.Target(new Vector3(0, 0, 20));
-        other.transform.position = GameObject.Find("Teleporter3").transform.position;
+        player.transform.position = target.position + new Vector3(12, 0, 0);
         Play.Seconds(0.5f);
-        Assert.Contains(other.transform.position.x, new[] { -6f, 94f });
-        Assert.Equal("Camera2", Game.instance.currentCamera.name);
+        Assert.True(player.canTeleport);
+        Assert.True(player.transform.Find("Air").gameObject.activeSelf);
+
+        player.transform.position = target.position;
+        Play.Seconds(0.5f);
+        Assert.Equal("Camera3", Game.instance.currentCamera.name);
+        player.transform.position += new Vector3(12, 0, 0);
+        Play.Seconds(0.5f);
+        Assert.True(player.transform.Find("Fire").gameObject.activeSelf);
+
+        Player other = Play.Target(new Vector3(0, 1, 20));
+        other.transform.position = GameObject.Find("TeleporterRandom").transform.position;
+        Play.Seconds(0.5f);
+        Assert.Contains(other.transform.position.x, new[] { -6f, 94f, 194f });
+        Assert.Equal("Camera3", Game.instance.currentCamera.name);
     }
 
     [Fact]
