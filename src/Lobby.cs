@@ -31,6 +31,11 @@ public class Lobby : Photon.PunBehaviour
 		StartCoroutine(SearchGame());
 		if(PhotonNetwork.connected)
 		{
+			// A room still held from a finished match is left first.
+			if(PhotonNetwork.room != null)
+			{
+				PhotonNetwork.LeaveRoom();
+			}
 			PhotonNetwork.JoinRandomRoom();
 		}
 		else
@@ -51,6 +56,11 @@ public class Lobby : Photon.PunBehaviour
 
 	public override void OnJoinedRoom()
 	{
+		// A player kept from an earlier room gives way to the new one.
+		if(PlayerManager.LocalPlayerInstance != null)
+		{
+			Destroy(PlayerManager.LocalPlayerInstance);
+		}
 		PhotonNetwork.Instantiate("Player", Vector3.zero, Quaternion.identity, 0);
 		gameFound = true;
 		isSearching = false;

@@ -51,6 +51,60 @@ public class EndTests
     }
 
     [Fact]
+    public void AfterLeavingTheLobbyTheNextMatchHoldsOnlyTheNewPlayer()
+    {
+        Play.FindGame();
+        Play.Run("click Lobby LeaveLobby");
+        Play.Seconds(0.1f);
+        Play.Run("click Lobby StartSearchingGame");
+        Play.Until(() => Play.Get<Lobby>("Lobby").gameFound);
+        Player player = Play.Ready();
+        Play.Seconds(1);
+        Assert.Equal(State.Game, GameManager.instance.state);
+        Assert.Single(Object.FindObjectsOfType<Player>());
+        Assert.Equal(new Vector3(3, 1, 0), player.transform.position);
+    }
+
+    [Fact]
+    public void TheEndScreenPlacesTheLosersOwnPlayer()
+    {
+        Process other = Play.Client("wait 1\nclick Lobby StartSearchingGame\nwait 2\nshow Info\nwait 6\nquit\n");
+        Play.Expect(other, "Spiel gefunden!");
+        Play.FindGame();
+        Player player = Play.Ready();
+        Assert.Equal(2, Object.FindObjectsOfType<Player>().Length);
+        player.Damage(100);
+        Play.Until(() => GameObject.Find("PlayerinstantLose") != null);
+        Play.Seconds(0.1f);
+        Assert.Equal(new Vector3(0, 2, 0), player.transform.position);
+        Assert.Single(Object.FindObjectsOfType<Player>());
+        other.WaitForExit();
+    }
+
+    [Fact]
+    public void AfterAWinTheNextMatchStartsAfresh()
+    {
+        Play.FindGame();
+        Process other = Play.Client("wait 1\nclick Lobby StartSearchingGame\nwait 8\nquit\n");
+        Play.Until(() => PhotonNetwork.room.PlayerCount == 2, 30);
+        Play.Ready();
+        Play.Until(() => GameObject.Find("WinCoreo") != null, 30);
+        other.WaitForExit();
+
+        Play.Run("click WinCoreo OnExit");
+        Play.Seconds(3);
+        Play.Run("click Lobby StartSearchingGame");
+        Play.Until(() => Play.Get<Lobby>("Lobby").gameFound);
+        other = Play.Client("wait 1\nclick Lobby StartSearchingGame\nwait 8\nquit\n");
+        Play.Until(() => PhotonNetwork.room.PlayerCount == 2, 30);
+        Play.Ready();
+        Play.Seconds(1);
+        Assert.Equal(State.Game, GameManager.instance.state);
+        Assert.Equal(2, Object.FindObjectsOfType<Player>().Length);
+        other.WaitForExit();
+    }
+
+    [Fact]
     public void WhatTheOtherClientDoesShowsHereUntilHeLeaves()
     {
         Play.FindGame();

@@ -50,18 +50,30 @@ static class Play
     /// <summary>A fresh client, connected to the server stand-in, that has found a game.</summary>
     public static void FindGame()
     {
-        if (server == null) server = new Server(0);
-        Environment.SetEnvironmentVariable("PHOTON_SERVER", "localhost:" + server.Port);
+        Serve();
         Boot();
         Seconds(3);
         Run("click Lobby StartSearchingGame");
         Until(() => Get<Lobby>("Lobby").gameFound);
     }
 
+    /// <summary>The server stand-in, in this process, that this client and the others reach.</summary>
+    static void Serve()
+    {
+        if (server == null) server = new Server(0);
+        Environment.SetEnvironmentVariable("PHOTON_SERVER", "localhost:" + server.Port);
+    }
+
     /// <summary>Through lobby, Ready and loading into the match, until the players stand on their pillars.</summary>
     public static Player Match()
     {
         FindGame();
+        return Ready();
+    }
+
+    /// <summary>From a found game: a name, Ready and loading, until the players stand on their pillars.</summary>
+    public static Player Ready()
+    {
         Run("type Input Anna");
         Run("click Lobby Ready");
         Until(() => UnityEngine.Object.FindObjectOfType<SpawnGroup>() != null && UnityEngine.Object.FindObjectOfType<SpawnGroup>().done);
@@ -95,10 +107,19 @@ static class Play
     /// <summary>A second client: the host program in its own process, fed these commands.</summary>
     public static Process Client(string commands)
     {
+        Serve();
         string dll = Path.Combine(Path.GetDirectoryName(typeof(Scenes).Assembly.Location), "Example.dll");
         Process client = Process.Start(new ProcessStartInfo("dotnet", dll) { RedirectStandardInput = true, RedirectStandardOutput = true });
         client.StandardInput.Write(commands);
         client.StandardInput.Close();
         return client;
+    }
+
+    /// <summary>Reads what that client prints until a line holds the text.</summary>
+    public static void Expect(Process client, string text)
+    {
+        string line;
+        while ((line = client.StandardOutput.ReadLine()) != null && !line.Contains(text)) { }
+        Assert.NotNull(line);
     }
 }

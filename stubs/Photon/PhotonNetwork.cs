@@ -84,11 +84,12 @@ public static class PhotonNetwork
         return true;
     }
 
-    /// <summary>Leaves after the server's round trip: the room is gone two frames later.</summary>
+    /// <summary>The others' objects go at once; the room itself is gone after the server's round trip, two frames later.</summary>
     public static void LeaveRoom()
     {
         Send(Protocol.Frame(Protocol.Leave, null));
         leaveFrame = Time.frameCount;
+        DestroyViews(owner => owner != player.ID);
     }
 
     public static void Disconnect()
@@ -176,6 +177,12 @@ public static class PhotonNetwork
         switch (r.ReadByte())
         {
             case Protocol.Joined:
+                // A room left just before is gone before the new one comes.
+                if (leaveFrame >= 0)
+                {
+                    leaveFrame = -1;
+                    LeftRoom();
+                }
                 player.ID = r.ReadInt32();
                 r.ReadString();
                 room = new Room();
