@@ -21,13 +21,12 @@ public class Scenes : IPunPrefabPool
     }
 
     /// <summary>A fresh start of the player: the prefabs, then the Configuration scene.</summary>
-    public static Scenes Boot()
+    public static void Boot()
     {
         Engine.Reset();
         current = new Scenes();
         PhotonNetwork.PrefabPool = current;
         SceneManager.LoadScene("Configuration");
-        return current;
     }
 
     Scenes()

@@ -5,9 +5,13 @@ using Xunit;
 public class EndTests
 {
     [Fact]
-    public void PlayerWhoseHealthRunsOutLosesLeavesAndSeesTheEnd()
+    public void PlayerWhoseHealthRunsOutLosesLeavesAndSeesTheEndWithHisOwnPlayer()
     {
-        Player player = Play.Match();
+        Process other = Play.Client("wait 1\nclick Lobby StartSearchingGame\nwait 2\nshow Info\nwait 6\nquit\n");
+        Play.Expect(other, "Spiel gefunden!");
+        Play.FindGame();
+        Player player = Play.Ready();
+        Assert.Equal(2, Object.FindObjectsOfType<Player>().Length);
         player.Damage(100);
         Assert.False(Game.instance.lebendig);
         Assert.Equal(State.Lost, GameManager.instance.state);
@@ -18,14 +22,16 @@ public class EndTests
         Assert.All(end.data, text => Assert.Equal(1, text.color.a));
         Assert.Equal(new Vector2(600, 300), end.dataField.sizeDelta);
         Assert.Equal(new Vector3(0, 2, 0), player.transform.position);
+        Assert.Single(Object.FindObjectsOfType<Player>());
 
         Play.Run("click End OnExit");
         Play.Seconds(3);
         Assert.True(Play.Get<MainMenu>("MainMenu").show);
+        other.WaitForExit();
     }
 
     [Fact]
-    public void LastPlayerLeftInTheRoomWins()
+    public void LastPlayerLeftInTheRoomWinsAndTheNextMatchStartsAfresh()
     {
         Play.FindGame();
         Process other = Play.Client("wait 1\nclick Lobby StartSearchingGame\nwait 8\nquit\n");
@@ -48,6 +54,16 @@ public class EndTests
         Play.Run("click WinCoreo OnExit");
         Play.Seconds(3);
         Assert.True(Play.Get<MainMenu>("MainMenu").show);
+
+        Play.Run("click Lobby StartSearchingGame");
+        Play.Until(() => Play.Get<Lobby>("Lobby").gameFound);
+        other = Play.Client("wait 1\nclick Lobby StartSearchingGame\nwait 8\nquit\n");
+        Play.Until(() => PhotonNetwork.room.PlayerCount == 2, 30);
+        Play.Ready();
+        Play.Seconds(1);
+        Assert.Equal(State.Game, GameManager.instance.state);
+        Assert.Equal(2, Object.FindObjectsOfType<Player>().Length);
+        other.WaitForExit();
     }
 
     [Fact]
@@ -63,45 +79,6 @@ public class EndTests
         Assert.Equal(State.Game, GameManager.instance.state);
         Assert.Single(Object.FindObjectsOfType<Player>());
         Assert.Equal(new Vector3(3, 1, 0), player.transform.position);
-    }
-
-    [Fact]
-    public void TheEndScreenPlacesTheLosersOwnPlayer()
-    {
-        Process other = Play.Client("wait 1\nclick Lobby StartSearchingGame\nwait 2\nshow Info\nwait 6\nquit\n");
-        Play.Expect(other, "Spiel gefunden!");
-        Play.FindGame();
-        Player player = Play.Ready();
-        Assert.Equal(2, Object.FindObjectsOfType<Player>().Length);
-        player.Damage(100);
-        Play.Until(() => GameObject.Find("PlayerinstantLose") != null);
-        Play.Seconds(0.1f);
-        Assert.Equal(new Vector3(0, 2, 0), player.transform.position);
-        Assert.Single(Object.FindObjectsOfType<Player>());
-        other.WaitForExit();
-    }
-
-    [Fact]
-    public void AfterAWinTheNextMatchStartsAfresh()
-    {
-        Play.FindGame();
-        Process other = Play.Client("wait 1\nclick Lobby StartSearchingGame\nwait 8\nquit\n");
-        Play.Until(() => PhotonNetwork.room.PlayerCount == 2, 30);
-        Play.Ready();
-        Play.Until(() => GameObject.Find("WinCoreo") != null, 30);
-        other.WaitForExit();
-
-        Play.Run("click WinCoreo OnExit");
-        Play.Seconds(3);
-        Play.Run("click Lobby StartSearchingGame");
-        Play.Until(() => Play.Get<Lobby>("Lobby").gameFound);
-        other = Play.Client("wait 1\nclick Lobby StartSearchingGame\nwait 8\nquit\n");
-        Play.Until(() => PhotonNetwork.room.PlayerCount == 2, 30);
-        Play.Ready();
-        Play.Seconds(1);
-        Assert.Equal(State.Game, GameManager.instance.state);
-        Assert.Equal(2, Object.FindObjectsOfType<Player>().Length);
-        other.WaitForExit();
     }
 
     [Fact]
