@@ -77,7 +77,7 @@ public class AbilityContainer : MonoBehaviour
             {
                 // Each part moves along its own radial line. A value of 0 puts it at
                 // defaultDistance and 1 at defaultDistance + openDistance, e.g. 0.5 + 1 = 1.5.
-                direction = (child.position - transform.position).normalized;
+                direction = child.localPosition.normalized;
                 child.localPosition = direction * defaultDistance + direction * openDistance * value;
             }            
             yield return new WaitForEndOfFrame();

@@ -132,9 +132,8 @@ public class Air : Photon.MonoBehaviour, IPunObservable
             yield return new WaitForEndOfFrame();
         }
 
-        // airing is set back to true here; if the button and trigger are already up, Update clears
-        // it on the next frame.
-        airing = true;
+        // airing goes off with the attack, so neither the owner nor a remote copy plays it again.
+        airing = false;
         isAttacking = false;
         canAttack = true;
         rtdown = true;
@@ -143,6 +142,7 @@ public class Air : Photon.MonoBehaviour, IPunObservable
     private void OnDisable()
     {
         enabled = false;
+        isAttacking = false;
         canAttack = true;
         rtdown = true;
         airing = false;

@@ -18,7 +18,7 @@ public class AirBody : MonoBehaviour
     {
         if (collider.GetComponent<Player>())  {
             Player player = collider.GetComponent<Player>();
-            if (player != ownPlayer)
+            if (player != ownPlayer && !players.Contains(player))
             {
                 players.Add(player);
 
@@ -41,7 +41,7 @@ public class AirBody : MonoBehaviour
         {
             start = Time.time;
             player.Damage(damage);
-            while (Time.time - start < step)
+            while (Time.time - start < step && players.Contains(player))
             {
                 yield return new WaitForEndOfFrame();
             }

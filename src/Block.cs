@@ -39,8 +39,8 @@ public class Block : Photon.MonoBehaviour, IPunObservable
             ltpressed = false;
         }
 
-        // && binds tighter than ||, so the trigger path needs only ltpressed and ltdown.
-        if (canAttack && !isAttacking && photonView.isMine && Input.GetKeyDown(KeyCode.Space) && ltdown || ltpressed && ltdown)
+        // && binds tighter than ||, so the trigger path needs only ltpressed, ltdown and the owner.
+        if (canAttack && !isAttacking && photonView.isMine && Input.GetKeyDown(KeyCode.Space) && ltdown || ltpressed && ltdown && photonView.isMine)
         {
             ltdown = false;
             isAttacking = true;

@@ -22,7 +22,7 @@ public class ConfigCoreo : MonoBehaviour
 
     public MainMenu mainMenu;
 
-    void Start()
+    void Awake()
     {
         cam = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>();
         camFade = cam.GetComponent<CameraFade>();

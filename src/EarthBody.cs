@@ -12,8 +12,10 @@ public class EarthBody : MonoBehaviour
 
     void Start()
     {
-        // Every instance removes itself 3 seconds after its first Start, whether shot or not.
-        StartCoroutine(DestroyEarth());
+        // Every copy removes itself 3 seconds after its first Start, whether shot or not; the wall's
+        // own bricks, children of Earth, stay.
+        if (transform.parent == null)
+            StartCoroutine(DestroyEarth());
     }
 
     void Update()

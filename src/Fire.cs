@@ -49,6 +49,7 @@ public class Fire : Photon.MonoBehaviour, IPunObservable
         {
             rtdown = false;
             isAttacking = true;
+            canAttack = false;
             firing = true;
             playerMovement.blockMovement = true;
             Debug.Log("huhu");
@@ -56,8 +57,8 @@ public class Fire : Photon.MonoBehaviour, IPunObservable
         }
 
         // Clearing isAttacking ends the ramp or hold loops early and goes straight to the
-        // fade-out.
-        if ((isAttacking && Input.GetKeyUp(KeyCode.Mouse1) && photonView.isMine) || (Input.GetAxis("Right Trigger") == 0 && isAttacking && photonView.isMine && rtpressed))
+        // fade-out; a remote copy does so when the synced firing flag goes off.
+        if ((isAttacking && Input.GetKeyUp(KeyCode.Mouse1) && photonView.isMine) || (Input.GetAxis("Right Trigger") == 0 && isAttacking && photonView.isMine && rtpressed) || (isAttacking && !firing && !photonView.isMine))
         {
             isAttacking = false;
             firing = false;
@@ -124,9 +125,9 @@ public class Fire : Photon.MonoBehaviour, IPunObservable
         isAttacking = false;
         firing = false;
 
-        // v is the last eased value. It is 1 after a full hold; after a release during the hold it
-        // is the eased hold progress, and during the ramp it is the ramp value.
-        var v = interpolatedValue;
+        // v is the particle speed reached, as a share of length: 1 after the ramp, and the ramp
+        // value after a release during the ramp.
+        var v = particles.main.startSpeed.constant / length;
         
         start = Time.time;
         t = 0f;
@@ -161,6 +162,7 @@ public class Fire : Photon.MonoBehaviour, IPunObservable
 
         canAttack = true;
         rtdown = true;
+        rtpressed = false;
         // Movement is also unblocked here, covering attacks that end on timeout rather than on
         // release.
         playerMovement.blockMovement = false;

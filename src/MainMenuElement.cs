@@ -6,7 +6,7 @@ public class MainMenuElement : MonoBehaviour {
 	public Menu menu; 
 
 	// Use this for initialization
-	void Start () {
+	void Awake () {
 		// MainMenu and Menu read this for layout and start position.
 		rectTransform = GetComponent<RectTransform>();
 	}

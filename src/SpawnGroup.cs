@@ -51,10 +51,10 @@ public class SpawnGroup : MonoBehaviour
         for (int i = 0; i < players; i++) {
             Debug.Log(Mathf.Cos(( 360 / players )*i)*Mathf.Rad2Deg + " " + Mathf.Sin(( 360 / players )*i)*Mathf.Rad2Deg);
             
-            // Places positions on a circle of radius distanceToCenter, 60 degrees apart. For
-            // example, i = 1 with radius 3 gives (1.5, 0, 2.6).
-            float x = Mathf.Cos(60 * i * Mathf.Deg2Rad) * distanceToCenter;
-            float z = Mathf.Sin(60 * i * Mathf.Deg2Rad) * distanceToCenter;
+            // Places positions on a circle of radius distanceToCenter, 360 / players degrees apart.
+            // For example, i = 1 of six players with radius 3 gives (1.5, 0, 2.6).
+            float x = Mathf.Cos(360f / players * i * Mathf.Deg2Rad) * distanceToCenter;
+            float z = Mathf.Sin(360f / players * i * Mathf.Deg2Rad) * distanceToCenter;
             positions[i] = new Vector3(x, center.y, z);
         }
     }

@@ -11,7 +11,7 @@ public class Star : MonoBehaviour
  
     void Start()
     {
-        delay = Random.Range(0,1);
+        delay = Random.Range(0f, 1f);
         // The int overload gives whole seconds from 8 to 14. This replaces any Inspector value.
         time = Random.Range(8, 15);
         StartCoroutine(Animate());

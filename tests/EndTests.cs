@@ -12,6 +12,8 @@ public class EndTests
         Play.FindGame();
         Player player = Play.Ready();
         Assert.Equal(2, Object.FindObjectsOfType<Player>().Length);
+        Transform pillars = Object.FindObjectOfType<SpawnGroup>().transform;
+        Assert.Equal(6, (pillars.GetChild(0).position - pillars.GetChild(1).position).magnitude, 3);
         player.Damage(100);
         Assert.False(Game.instance.lebendig);
         Assert.Equal(State.Lost, GameManager.instance.state);
@@ -118,6 +120,30 @@ public class EndTests
         fire.firing = true;
         Play.Seconds(0.1f);
         Assert.True(fire.transform.Find("Weapon").gameObject.activeSelf);
+        Play.Seconds(0.5f);
+        fire.firing = false;
+        Play.Seconds(1);
+        Assert.False(fire.transform.Find("Weapon").gameObject.activeSelf);
+
+        // One attack sent by the owner is played once.
+        Air air = remote.transform.Find("Air").GetComponent<Air>();
+        air.gameObject.SetActive(true);
+        Play.Seconds(0.1f);
+        Sync(air, true);
+        Play.Seconds(0.5f);
+        Transform weapon = air.transform.Find("Weapon");
+        Assert.True(weapon.localScale.x > 0);
+        Sync(air, false);
+        Play.Seconds(6);
+        Assert.Equal(0, weapon.localScale.x);
+    }
+
+    /// <summary>What the owner's client sends for a remote copy's component, read as the network reads it.</summary>
+    static void Sync(IPunObservable observed, bool value)
+    {
+        PhotonStream stream = new PhotonStream();
+        stream.SendNext(value);
+        observed.OnPhotonSerializeView(stream, new PhotonMessageInfo());
     }
 
     static Player Remote()

@@ -65,10 +65,12 @@ public class MatchTests
     {
         Player player = Play.Match();
         AbilityCore core = Play.Get<AbilityCore>("AbilityCore1");
-        Transform part = GameObject.Find("AbilityContainer1").transform.GetChild(0);
+        Transform part = GameObject.Find("AbilityContainer1").transform.GetChild(2);
         float closed = part.localPosition.magnitude;
+        Vector3 radial = part.localPosition.normalized;
         player.transform.position = core.transform.position;
         Play.Seconds(1);
+        Assert.True((part.localPosition.normalized - radial).magnitude < 0.01f);
         Assert.True(player.transform.Find("Earth").gameObject.activeSelf);
         Assert.False(player.transform.Find("Air").gameObject.activeSelf);
         Assert.Equal(Vector3.zero, core.transform.localScale);
@@ -108,6 +110,19 @@ public class MatchTests
         Play.Seconds(1);
         Assert.True(target.health < 100);
         Assert.Equal(100, player.health);
+
+        // Out and back in within one damage step: still one hit a step.
+        Assert.True(Play.DamageAfterSteppingOutAndIn(target) < 11.5f);
+
+        // Another ability mid-attack, then Air again: it attacks once more.
+        Transform air = player.transform.Find("Air");
+        air.gameObject.SetActive(false);
+        air.gameObject.SetActive(true);
+        Play.Run("release Mouse1");
+        Play.Seconds(0.1f);
+        Play.Run("key Mouse1");
+        Play.Seconds(0.2f);
+        Assert.True(air.Find("Weapon").gameObject.activeSelf);
     }
 
     [Fact]
@@ -119,14 +134,18 @@ public class MatchTests
         player.transform.position = core.position;
         Play.AimForward(player);
         Play.Seconds(2.5f);
+        // A full volley of one-second shots outlasts EarthBody's three-second timer; the wall keeps its bricks.
+        Earth earth = player.transform.Find("Earth").GetComponent<Earth>();
+        earth.shotCooldown = 1;
         Play.Run("key Mouse1");
         Play.Seconds(0.3f);
         Assert.True(player.GetComponent<PlayerMovement>().blockMovement);
-        Play.Seconds(3);
+        Play.Seconds(6);
         Play.Run("release Mouse1");
         Assert.Equal(70, target.health);
         Assert.Equal(100, player.health);
         Assert.False(player.GetComponent<PlayerMovement>().blockMovement);
+        Assert.All(earth.bodies, body => Assert.True(body));
     }
 
     [Fact]
@@ -138,15 +157,32 @@ public class MatchTests
         fire.gameObject.SetActive(true);
         Play.Seconds(0.5f);
         Assert.True(target.health < 100);
+        Assert.True(Play.DamageAfterSteppingOutAndIn(target) < 11.5f);
+
         Play.Run("key Mouse1");
         Play.Seconds(0.5f);
         Assert.True(fire.Find("Weapon").gameObject.activeSelf);
         Assert.Equal(5, fire.Find("Weapon").Find("Particle System").GetComponent<ParticleSystem>().startSpeed, 3);
         Assert.True(player.GetComponent<PlayerMovement>().blockMovement);
         Play.Run("release Mouse1");
+        Play.Seconds(0.1f);
+        Play.Run("key Mouse1");
+        Play.Seconds(0.1f);
+        Assert.False(player.GetComponent<PlayerMovement>().blockMovement);
+        Play.Run("release Mouse1");
         Play.Seconds(2);
         Assert.False(fire.Find("Weapon").gameObject.activeSelf);
         Assert.False(player.GetComponent<PlayerMovement>().blockMovement);
+
+        // The trigger held until the jet runs out, then let go: after the cooldown the next pull fires.
+        Play.Run("axis Right Trigger 1");
+        Play.Seconds(3.6f);
+        Play.Run("axis Right Trigger 0");
+        Play.Seconds(1.6f);
+        Play.Run("axis Right Trigger 1");
+        Play.Seconds(0.1f);
+        Assert.True(fire.Find("Weapon").gameObject.activeSelf);
+        Play.Run("axis Right Trigger 0");
     }
 
     [Fact]
@@ -172,6 +208,15 @@ public class MatchTests
     public void BlockTakesOffDamageWhileItsShieldLasts()
     {
         Player player = Play.Match();
+        Player remote = Play.Target(player.transform.position + new Vector3(0, 0, 5));
+        remote.photonView.ownerId = PhotonNetwork.player.ID + 1;
+        Play.Run("axis Left Trigger 1");
+        Play.Seconds(0.1f);
+        Assert.True(player.transform.Find("Block").Find("Weapon").gameObject.activeSelf);
+        Assert.False(remote.transform.Find("Block").Find("Weapon").gameObject.activeSelf);
+        Play.Run("axis Left Trigger 0");
+        Play.Seconds(2.5f);
+
         Play.Run("key Space");
         Play.Seconds(0.1f);
         Assert.True(player.transform.Find("Block").Find("Weapon").gameObject.activeSelf);

@@ -96,6 +96,17 @@ static class Play
         return target.GetComponent<Player>();
     }
 
+    /// <summary>Takes the target out of reach for a frame and back; the damage he takes in the second after.</summary>
+    public static float DamageAfterSteppingOutAndIn(Player target)
+    {
+        target.transform.position += new Vector3(10, 0, 0);
+        Seconds(1 / 60f);
+        target.transform.position -= new Vector3(10, 0, 0);
+        float health = target.health;
+        Seconds(1);
+        return health - target.health;
+    }
+
     /// <summary>Puts the mouse straight above the player on screen, so he turns to face world forward.</summary>
     public static void AimForward(Player player)
     {
