@@ -15,7 +15,9 @@ public class EarthBody : MonoBehaviour
         // Every copy removes itself 3 seconds after its first Start, whether shot or not; the wall's
         // own bricks, children of Earth, stay.
         if (transform.parent == null)
+        {
             StartCoroutine(DestroyEarth());
+        }
     }
 
     void Update()
