@@ -32,8 +32,8 @@ public class Menu : MonoBehaviour {
 		startSize = parent.rectTransform.sizeDelta;
 
 		//set start position and size
-		rectTransform.sizeDelta = (Vector2)startSize;
-		rectTransform.position = (Vector3)startPosition;
+		rectTransform.sizeDelta = startSize;
+		rectTransform.position = startPosition;
 
 		// start animation
 		StartCoroutine(AnimateShow());
@@ -71,7 +71,7 @@ public class Menu : MonoBehaviour {
 			newPosition.x = newSize.x/2;
 
 			rectTransform.sizeDelta = newSize;
-			rectTransform.position = (Vector3)newPosition;
+			rectTransform.position = newPosition;
 			
 			yield return new WaitForEndOfFrame();
 		}
@@ -99,7 +99,7 @@ public class Menu : MonoBehaviour {
 			newPosition.x = newSize.x/2;
 
 			rectTransform.sizeDelta = newSize;
-			rectTransform.position = (Vector3)newPosition;
+			rectTransform.position = newPosition;
 			
 			yield return new WaitForEndOfFrame();
 		}
