@@ -163,7 +163,7 @@ public class Earth : Photon.MonoBehaviour, IPunObservable
             
             for (int i = 0; i < c; i++)
             {
-                GameObject newBody = GameObject.Instantiate(bodies[(5 - c) + i].gameObject,
+                GameObject.Instantiate(bodies[(5 - c) + i].gameObject,
                     bodies[(5 - c) + i].transform.position,
                     bodies[(5 - c) + i].transform.rotation);
                 DeactivateBody(bodies[(5 - c)+i]);

@@ -47,7 +47,6 @@ public class End : MonoBehaviour {
 		newColor.a = 0;
 		title.color = newColor;
 		float v = 0;
-		float baseSize = title.fontSize;
 
 		while(t < 1)
 		{
