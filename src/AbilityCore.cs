@@ -49,9 +49,9 @@ public class AbilityCore : MonoBehaviour
         if(currentCooldown == 0 && collider.tag == "Player")
         {
             // A Player-tagged collider must carry a Player component.
-            Player p = collider.GetComponent<Player>();
-            Debug.Log("Ability registered Player " + p.playerNumber + ": " + p.playerName);
-            GiveAbility(p);
+            Player player = collider.GetComponent<Player>();
+            Debug.Log("Ability registered Player " + player.playerNumber + ": " + player.playerName);
+            GiveAbility(player);
             currentCooldown = cooldown;
             StartCoroutine(Animate(1, 0));
         }

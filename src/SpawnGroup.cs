@@ -21,8 +21,8 @@ public class SpawnGroup : MonoBehaviour
         // Every Player is hidden at start and stays hidden until its pillar raises it.
         playerList = FindObjectsOfType<Player>();
         players = playerList.Length;
-        foreach (Player x in playerList) {
-            x.gameObject.SetActive(false);
+        foreach (Player player in playerList) {
+            player.gameObject.SetActive(false);
         }
     }
 
@@ -64,13 +64,13 @@ public class SpawnGroup : MonoBehaviour
         for (int i = 0; i < players; i++) {
             // Spawns far away at Vector3.back * 100, facing the centre. The pillar moves into
             // place itself when it starts rising.
-            GameObject a = Instantiate(spawnPrefab, Vector3.back * 100, Quaternion.LookRotation(( center - positions[i] ).normalized), transform);
+            GameObject spawn = Instantiate(spawnPrefab, Vector3.back * 100, Quaternion.LookRotation(( center - positions[i] ).normalized), transform);
 
-            a.GetComponent<Spawn>().player = playerList[i];
+            spawn.GetComponent<Spawn>().player = playerList[i];
 
             // Staggers the rises. With a delay of 0.375, player 3 waits 1.125 s plus the pillar's
             // own 0.1 s.
-            a.GetComponent<Spawn>().StartSpawning(positions[i], delay * i);
+            spawn.GetComponent<Spawn>().StartSpawning(positions[i], delay * i);
         }
     }
 }
